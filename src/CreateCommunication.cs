@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using UnityEngine;
+using System.Text;
+using UnityEngine.UI;
+using TMPro;
+using System.Diagnostics;
+
+public class CreateCommunication : MonoBehaviour
+{
+    public static CreateCommunication _createCommunication;
+    public bool isRead = false;
+
+    private void OnEnable()
+    {
+        _createCommunication = this;
+    }
+    // Start is called before the first frame update
+    void Start()
+    {
+        UnityEngine.Debug.Log(Application.streamingAssetsPath);
+        if (isRead)
+        {
+            ReadData();
+        }
+    }
+
+    public void WriteData(string[] login)
+    {
+        string systemDrive = new DirectoryInfo(Environment.SystemDirectory).Root.FullName;
+        string userDocDir = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+
+        UnityEngine.Debug.Log("SystemDrive : " + systemDrive + "User : " + userDocDir);
+
+        string[] paths = { userDocDir };
+
+        string path1 = checkPathForFile(paths);
+
+        if (Directory.Exists(path1))
+        {
+            if (File.Exists(path1 + "\\HubData.txt"))
+            {
+                string[] newArrayData = new string[login.Length];
+
+                for (int i = 0; i < login.Length; i++)
+                {
+                    if (i == login.Length - 1)
+                    {
+                        newArrayData[i] = login[i];
+                    }
+                    else
+                    {
+                        newArrayData[i] = login[i] + ",";
+                    }
+                }
+
+                FileStream file1 = new FileStream(path1 + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                file1.SetLength(0);
+                file1.Flush();
+
+                string data = "";
+                for (int i = 0; i < login.Length; i++)
+                {
+                    data += newArrayData[i];
+                }
+
+                UnityEngine.Debug.Log("Login data prepared");
+
+                string compressedData = Convert.ToBase64String(Encoding.ASCII.GetBytes(data));
+
+                file1.Write(Encoding.ASCII.GetBytes(compressedData));
+                file1.Close();
+                UIContainer._uIContainer.loginScreen.SetActive(false);
+                UIContainer._uIContainer.MainScreen.SetActive(true);
+            }
+            else
+            {
+                string[] newArrayData = new string[login.Length];
+
+                for (int i = 0; i < login.Length; i++)
+                {
+                    if (i == login.Length - 1)
+                    {
+                        newArrayData[i] = login[i];
+                    }
+                    else
+                    {
+                        newArrayData[i] = login[i] + ",";
+                    }
+                }
+
+                // Create a new file     
+                FileStream file1 = new FileStream(path1 + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                file1.SetLength(0);
+
+                string data = "";
+                for (int i = 0; i < login.Length; i++)
+                {
+                    data += newArrayData[i];
+                }
+
+                UnityEngine.Debug.Log("Login data prepared");
+
+                string compressedData = Convert.ToBase64String(Encoding.ASCII.GetBytes(data));
+
+                file1.Write(Encoding.ASCII.GetBytes(compressedData));
+                file1.Close();
+                UIContainer._uIContainer.loginScreen.SetActive(false);
+                UIContainer._uIContainer.MainScreen.SetActive(true);
+            }
+        }
+    }
+
+    void ReadData()
+    {
+        TMP_InputField userNameInput = GameObject.Find("EMail").GetComponent<TMP_InputField>();
+        TMP_InputField userPassInput = GameObject.Find("Password").GetComponent<TMP_InputField>();
+
+        string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+
+        if (File.Exists(documentsPath + "\\HubData.txt"))
+        {
+            var base64EncodedBytes = System.Convert.FromBase64String(File.ReadAllText(documentsPath + "\\HubData.txt"));
+            string[] data = Encoding.ASCII.GetString(base64EncodedBytes).Split(",");
+            if (data.Length > 1)
+            {
+                userNameInput.text = data[0];
+                userPassInput.text = data[1];
+            }
+        }
+    }
+
+    public void clearFileDataOnLogout()
+    {
+        string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+
+        if (File.Exists(documentsPath + "\\HubData.txt"))
+        {
+            FileStream file1 = new FileStream(documentsPath + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+            file1.SetLength(0);
+            file1.Close();
+        }
+    }
+
+    string checkPathForFile(string[] path)
+    {
+        string _path = "";
+
+        foreach (string cPath in path)
+        {
+            if (Directory.Exists(cPath))
+            {
+                _path = cPath;
+            }
+        }
+        return _path;
+    }
+}

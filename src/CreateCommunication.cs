@@ -27,7 +27,7 @@ public class CreateCommunication : MonoBehaviour
 
     public void WriteData(string[] login)
     {
-        string systemDrive = new DirectoryInfo(Environment.SystemDirectory).Root.FullName;
+        string systemDrive = Path.GetPathRoot(Environment.SystemDirectory);
         string userDocDir = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 
         UnityEngine.Debug.Log("SystemDrive : " + systemDrive + "User : " + userDocDir);

@@ -252,7 +252,10 @@ namespace UnityEngine
             }
         }
 
-        internal static void Run(Action action)
+        /// <summary>
+        /// Runs an input event as Unity's event system does: an exception is logged and the frame goes on.
+        /// </summary>
+        public static void Run(Action action)
         {
             try
             {

@@ -34,8 +34,7 @@ namespace UnityEngine.Networking
         private long received, expected;
         private volatile bool done;
 
-        public string url;
-        public string method;
+        private readonly string url, method;
         public UploadHandler uploadHandler;
         public DownloadHandler downloadHandler;
         public Result result { get; private set; } = Result.InProgress;
@@ -155,16 +154,16 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; private set; }
+        private readonly UnityWebRequest request;
 
         internal UnityWebRequestAsyncOperation(UnityWebRequest request)
         {
-            webRequest = request;
+            this.request = request;
         }
 
         public override bool isDone
         {
-            get { return webRequest.isDone; }
+            get { return request.isDone; }
         }
     }
 
@@ -211,7 +210,7 @@ namespace UnityEngine.Networking
             Texture2D texture = new Texture2D(2, 2);
             if (!www.isDone || www.result != UnityWebRequest.Result.Success || !texture.LoadImage(www.downloadHandler.data))
             {
-                throw new InvalidOperationException("Cannot get a texture from " + www.url + ": " + (www.error ?? "no image data"));
+                throw new InvalidOperationException("Cannot get a texture: " + (www.error ?? "no image data"));
             }
             return texture;
         }

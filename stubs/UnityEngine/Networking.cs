@@ -79,7 +79,9 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            inFlight[this] = Task.Run(Send);
+            Task sending = Task.Run(Send);
+            inFlight[this] = sending;
+            sending.ContinueWith(_ => inFlight.TryRemove(this, out Task _));
             return new UnityWebRequestAsyncOperation(this);
         }
 
@@ -146,7 +148,6 @@ namespace UnityEngine.Networking
             finally
             {
                 done = true;
-                inFlight.TryRemove(this, out _);
             }
         }
         #endregion

@@ -29,7 +29,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static event Func<bool> wantsToQuit;
 
-        public static string dataPath { get; private set; }
         public static string streamingAssetsPath { get; private set; }
         public static string persistentDataPath { get; private set; }
         public static string companyName { get; private set; }
@@ -49,8 +48,7 @@ namespace UnityEngine
             wantsToQuit = null;
             companyName = company;
             productName = product;
-            dataPath = Path.Combine(Path.GetFullPath(dataFolder), product + "_Data");
-            streamingAssetsPath = Path.Combine(dataPath, "StreamingAssets");
+            streamingAssetsPath = Path.Combine(Path.GetFullPath(dataFolder), product + "_Data", "StreamingAssets");
             persistentDataPath = Path.Combine(Path.GetFullPath(dataFolder), "persistent", company, product);
             Directory.CreateDirectory(streamingAssetsPath);
             Directory.CreateDirectory(persistentDataPath);
@@ -306,11 +304,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 

@@ -139,7 +139,9 @@ public static class Commands
     /// <summary>
     /// What a person would see: the screen, then each active object that shows something through an
     /// enabled component, indented by depth. A button shows as [label], marked (off) when it is not
-    /// interactable; an input field as {text}; an image as its sprite's name in angle brackets.
+    /// interactable; an input field as {text}; an image as its sprite's name in angle brackets. A text
+    /// or image that is not opaque white adds its colour as #RRGGBBAA; a button's label colour stands
+    /// inside the brackets, and its image colour after them.
     /// </summary>
     public static string Show()
     {
@@ -167,12 +169,12 @@ public static class Commands
         {
             TMP_Text label = Label(g);
             labels.Add(label);
-            parts.Add("[" + (label != null ? label.text : g.name) + "]" + (button.interactable ? "" : " (off)"));
+            parts.Add("[" + (label != null ? label.text + Colour(label.color) : g.name) + "]" + (graphic != null ? Colour(graphic.color) : "") + (button.interactable ? "" : " (off)"));
         }
         TMP_Text text = g.GetComponent<TMP_Text>();
         if (text != null && text.enabled && text.text.Length > 0 && !labels.Contains(text))
         {
-            parts.Add(text.text.Replace("\n", "\n" + indent + "    "));
+            parts.Add(text.text.Replace("\n", "\n" + indent + "    ") + Colour(text.color));
         }
         TMP_InputField field = g.GetComponent<TMP_InputField>();
         if (field != null && field.enabled)
@@ -182,7 +184,7 @@ public static class Commands
         Image image = g.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null)
         {
-            parts.Add("<" + image.sprite.name + ">");
+            parts.Add("<" + image.sprite.name + ">" + (button != null ? "" : Colour(image.color)));
         }
         Slider slider = g.GetComponent<Slider>();
         if (slider != null && slider.enabled)
@@ -197,6 +199,15 @@ public static class Commands
         {
             Print(g.transform.GetChild(i).gameObject, depth + 1, screen, labels);
         }
+    }
+
+    /// <summary>
+    /// A colour that is not opaque white, as " #RRGGBBAA"; else nothing.
+    /// </summary>
+    private static string Colour(Color color)
+    {
+        Color32 c = color;
+        return c.r == 255 && c.g == 255 && c.b == 255 && c.a == 255 ? "" : " #" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + c.a.ToString("X2");
     }
 
     /// <summary>

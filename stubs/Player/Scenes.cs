@@ -197,8 +197,10 @@ public static class Scenes
         pointer.pointerEnter.AddPersistentListener(effect, "OnEnterButton");
         pointer.pointerExit.AddPersistentListener(effect, "OnExitButton");
         hide.bg = background;
+        hide.bg.color = effect._exitColorImage;
         hide.button = button;
         hide.text = Text("Label", item);
+        hide.text.color = effect._exitTextColor;
         hide.downloadIndicator = Make("DownloadIndicator", item).AddComponent<Image>();
         hide.downloadIndicator.sprite = Blank("dot");
         hide.downloadIndicator.enabled = false;

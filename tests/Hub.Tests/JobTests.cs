@@ -7,7 +7,6 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using LitJson;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,7 +33,7 @@ public class JobTests : HubTest
         Start();
         Run("wait 7");
         string screen = Show();
-        Assert.Matches(@"(?s)\[Physics\].*\[Chemistry\].*\[Biology\]", screen);
+        Assert.Matches(@"(?s)\[Physics\] #FFFFFF00.*\[Chemistry\].*\[Biology\]", screen);
         Assert.Contains("Title: Physics", screen);
         Assert.Contains("Picture: <SimplePendulum.png>", screen);
         Assert.Contains("Topic: Ohm's Law", screen);
@@ -47,7 +46,7 @@ public class JobTests : HubTest
         Assert.Contains("HCl.\nIndicator: phenolphthalein.\n", StructureData._structData.descPopupTxt.text);
 
         Run("click Close", "click Library");
-        Assert.DoesNotContain("[Physics]", Show());
+        Assert.DoesNotContain("[Physics", Show());
     }
 
     [Fact]
@@ -84,8 +83,9 @@ public class JobTests : HubTest
         StartAndLogIn("anna@example.com", "anna-pass");
         Run("click Library");
         string screen = Show();
-        Assert.Matches(@"\[Physics\]\n\s+CategoryMenuItem\(Clone\): \[Chemistry\]\n\s+DownloadIndicator: <dot>\n", screen);
-        Assert.DoesNotContain("[Biology]", screen);
+        Assert.Matches(@"\[Physics\] #FFFFFF00\n\s+CategoryMenuItem\(Clone\): \[Chemistry\] #FFFFFF00\n\s+DownloadIndicator: <dot>\n", screen);
+        Assert.DoesNotContain("[Biology", screen);
+        Assert.Contains("Category: [Category] #FFFFFF00\n    Library: [Library #000000FF]", screen);
         Assert.Contains("Topic: Simple Pendulum", screen);
         Assert.Contains("Topic: Acid Base Titration", screen);
     }
@@ -157,12 +157,9 @@ public class JobTests : HubTest
         GoOnline();
         Start();
         Run("wait 7", "enter CategoryMenuItem(Clone)");
-        Transform entry = StructureData._structData.catagoryListContent.GetChild(0);
-        Assert.Equal(new Color32(255, 255, 255, 255), (Color32)entry.GetComponent<Image>().color);
-        Assert.Equal(new Color32(0, 0, 0, 255), (Color32)entry.GetChild(0).GetComponent<TMP_Text>().color);
+        Assert.Contains("CategoryMenuItem(Clone): [Physics #000000FF]\n", Show());
         Run("exit CategoryMenuItem(Clone)");
-        Assert.Equal(new Color32(255, 255, 255, 0), (Color32)entry.GetComponent<Image>().color);
-        Assert.Equal(new Color32(255, 255, 255, 255), (Color32)entry.GetChild(0).GetComponent<TMP_Text>().color);
+        Assert.Contains("CategoryMenuItem(Clone): [Physics] #FFFFFF00\n", Show());
     }
 
     [Fact]

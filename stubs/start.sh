@@ -1,9 +1,9 @@
 #!/usr/bin/env bash
 # The start: builds, starts the content API stand-in in the background on 127.0.0.1, waits until it
-# answers, runs the Player (scene hub, exe-demo or davinci) with CONTENT_API_URL and http_proxy pointing
-# at it, and stops the server when the Player ends. Commands are read from standard input. The user
-# profile (HOME), where the hub writes HubData.txt for the apps it launches, is a folder of the Player's
-# data folder.
+# answers, runs the Player (scene hub, exe-demo, davinci or launched-app) with CONTENT_API_URL and
+# http_proxy pointing at it, and stops the server when the Player ends. Commands are read from standard
+# input. The user profile (HOME), where the hub writes HubData.txt for the apps it launches, is a folder
+# of the Player's data folder.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 scene="${1:-hub}"

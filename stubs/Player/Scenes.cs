@@ -37,7 +37,8 @@ public static class Scenes
             "hub" => BuildHub,
             "exe-demo" => BuildExeDemo,
             "davinci" => BuildDavinci,
-            _ => throw new ArgumentException("Unknown scene " + scene + ": hub, exe-demo or davinci")
+            "launched-app" => BuildLaunchedApp,
+            _ => throw new ArgumentException("Unknown scene " + scene + ": hub, exe-demo, davinci or launched-app")
         };
         Host.Start(DataFolder, "DefaultCompany", "Hub");
         Host.LoadScene(build);
@@ -178,6 +179,17 @@ public static class Scenes
         withPlaceholders.errorSpr = new Texture2D(4, 4) { name = "error" };
         withPlaceholders.correctUrl = ContentApiUrl + "/images/OhmsLaw.png";
         withPlaceholders.wrongUrl = ContentApiUrl + "/images/Missing.png";
+    }
+
+    /// <summary>
+    /// Stand-in for the login form of an app that the hub launches, which reads HubData.txt.
+    /// </summary>
+    private static void BuildLaunchedApp()
+    {
+        Make("Communication").AddComponent<CreateCommunication>().isRead = true;
+        GameObject form = Make("LoginForm");
+        Make("EMail", form).AddComponent<TMP_InputField>();
+        Make("Password", form).AddComponent<TMP_InputField>().contentType = TMP_InputField.ContentType.Password;
     }
     #endregion
 

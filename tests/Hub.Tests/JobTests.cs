@@ -200,13 +200,9 @@ public class JobTests : HubTest
         Assert.Equal(Convert.ToBase64String(Encoding.ASCII.GetBytes("anna@example.com,anna-pass")), File.ReadAllText(HubData));
 
         GoOffline();
-        Start();
-        CreateCommunication._createCommunication.isRead = true;
-        UIContainer._uIContainer.loginScreen.SetActive(true);
+        Start("launched-app");
         Run("wait 0.1");
-        LoginScript form = UIContainer._uIContainer.loginScreen.GetComponent<LoginScript>();
-        Assert.Equal("anna@example.com", form.email_Input.text);
-        Assert.Equal("anna-pass", form.password_Input.text);
+        Assert.EndsWith("EMail: {anna@example.com}\n  Password: {*********}", Show());
     }
 
     [Fact]

@@ -45,19 +45,23 @@ public class CloseApplication : MonoBehaviour
                     if (errorBool)
                     {
                         Debug.Log("Error Message" + errorMsg);
-                        return;
                     }
-                    Debug.Log("Response => " + data);
-
-                    JsonData jsonData = JsonMapper.ToObject(data);
-
-                    if (int.Parse(jsonData["statusCode"].ToString()) == 200)
+                    else
                     {
-                        Application.wantsToQuit -= OnQuit;
-                        isClose = true;
-                        Application.wantsToQuit += OnQuit;
-                        Application.Quit();
+                        Debug.Log("Response => " + data);
+
+                        JsonData jsonData = JsonMapper.ToObject(data);
+
+                        if (int.Parse(jsonData["statusCode"].ToString()) != 200)
+                        {
+                            Debug.Log("Logout Data Error");
+                        }
                     }
+                    // The user confirmed the exit: the program quits whatever the logout's answer.
+                    Application.wantsToQuit -= OnQuit;
+                    isClose = true;
+                    Application.wantsToQuit += OnQuit;
+                    Application.Quit();
                 }));
         }
         else
@@ -72,6 +76,11 @@ public class CloseApplication : MonoBehaviour
 
     bool OnQuit()
     {
+        // A quit that is not confirmed yet is cancelled, and the exit panel asks first.
+        if (!isClose)
+        {
+            ShowPanel();
+        }
         return isClose;
     }
 

@@ -410,19 +410,20 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Application.Quit and the close request: OnApplicationQuit to the active behaviours, then
-        /// every wantsToQuit handler; one false cancels the quit.
+        /// Application.Quit and the close request: every wantsToQuit handler first, and one false
+        /// cancels the quit; then OnApplicationQuit to the active behaviours.
         /// </summary>
         internal static void Quit()
         {
+            if (!Application.AllowQuit())
+            {
+                return;
+            }
             foreach (MonoBehaviour b in SceneObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.live).ToList())
             {
                 Send(b, "OnApplicationQuit");
             }
-            if (Application.AllowQuit())
-            {
-                HasQuit = true;
-            }
+            HasQuit = true;
         }
         #endregion
     }

@@ -33,7 +33,7 @@ public class CloseApplication : MonoBehaviour
     public void OnClickYes()
     {
         string requestData = "{" +
-           "\"userId\":\"" + StructureData._structData.userId + "\"" +
+           "\"userId\":" + new JsonData(StructureData._structData.userId).ToJson() +
            "}";
         Debug.Log("Request => " + requestData);
 

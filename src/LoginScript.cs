@@ -41,6 +41,10 @@ public class LoginScript : MonoBehaviour
                 UIContainer._uIContainer.noInternet.SetActive(true);
                 return;
             }
+            if (loginData == string.Empty)
+            {
+                return;
+            }
             JsonData jsondata = JsonMapper.ToObject(loginData);
             SetLoginData(jsondata);
 
@@ -135,8 +139,8 @@ public class LoginScript : MonoBehaviour
                 Debug.Log("Email Address is Valid");
 
                 string requestData = "{" +
-                "\"userID\":\"" + email + "\", " +
-                "\"password\":\"" + password + "\"" +
+                "\"userID\":" + new JsonData(email).ToJson() + ", " +
+                "\"password\":" + new JsonData(password).ToJson() +
                 "}";
 
                 Debug.Log("Request => userID " + email);
@@ -145,11 +149,11 @@ public class LoginScript : MonoBehaviour
                 {
                     if (errorBool)
                     {
+                        errorMsg.gameObject.SetActive(true);
+                        errorMsg.text = "Something went wrong";
                         PlayerPrefsKeys.isLoggedIn = false;
                         return;
                     }
-                    PlayerPrefs.SetString(PlayerPrefsKeys.userName, email);
-                    PlayerPrefs.SetString(PlayerPrefsKeys.passoWord, password);
 
 
                     Debug.Log("Response = > " + data);
@@ -167,6 +171,8 @@ public class LoginScript : MonoBehaviour
                         PlayerPrefsKeys.isLoggedIn = false;
                         return;
                     }
+                    PlayerPrefs.SetString(PlayerPrefsKeys.userName, email);
+                    PlayerPrefs.SetString(PlayerPrefsKeys.passoWord, password);
 
                     DataStorage._dataStorage.writeJsonData(PlayerPrefsKeys.loginDataFile, data);
 
@@ -177,7 +183,7 @@ public class LoginScript : MonoBehaviour
                     {
 
                         string requestData2 = "{" +
-                       "\"userID\":\"" + email + "\", " +
+                       "\"userID\":" + new JsonData(email).ToJson() + ", " +
                        "\"clientCode\":\"" + loginData["clientCode"] + "\", " +
                        "\"roleCode\":\"" + loginData["roleCode"] + "\"}";
 

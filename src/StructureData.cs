@@ -1479,7 +1479,7 @@ public class StructureData : MonoBehaviour
     {
         UIContainer uiData = UIContainer._uIContainer;
 
-        string fetchLogout = "{\"userId\":\"" + userId + "\"}";
+        string fetchLogout = "{\"userId\":" + new JsonData(userId).ToJson() + "}";
         Debug.Log("Request => " + fetchLogout);
 
         if (CheckInternet.isInternetAvailable() && PlayerPrefsKeys.isLoggedIn)

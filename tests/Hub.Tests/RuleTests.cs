@@ -26,9 +26,12 @@ public class RuleTests : HubTest
         Assert.Equal("Email Address is Not Valid", error.text);
         Run("type EMail anna@example.com", "type Password wrong", "click LoginButton", "wait 0.5");
         Assert.Equal("Email id or Password is wrong", error.text);
-        Assert.False(PlayerPrefs.HasKey("isLoggedin"));
+        Assert.False(PlayerPrefs.HasKey("isLoggedin") || PlayerPrefs.HasKey("password"));
         Assert.False(PlayerPrefsKeys.isLoggedIn);
         Assert.True(UIContainer._uIContainer.loginScreen.activeSelf);
+
+        Run("type EMail dan@example.com", "type Password dan-\"pass\",2", "click LoginButton", "wait 1");
+        Assert.Contains("Username: Dan", Show());
     }
 
     [Fact]

@@ -158,6 +158,7 @@ public class WebServices : MonoBehaviour
         {
             callbackOnFinish(uwr.downloadHandler.text, false, string.Empty);
         }
+        uwr.Dispose();
     }
 
     /// <summary>
@@ -201,6 +202,7 @@ public class WebServices : MonoBehaviour
         {
             callbackOnFinish(uwr.downloadHandler.text, false, string.Empty);
         }
+        uwr.Dispose();
     }
     /// <summary>
     /// Coroutine for PUT request with authorization token
@@ -248,6 +250,7 @@ public class WebServices : MonoBehaviour
         {
             callbackOnFinish(uwr.downloadHandler.text, false, string.Empty);
         }
+        uwr.Dispose();
     }
     /// <summary>
     /// Coroutine for Delete request with authorization token
@@ -259,7 +262,7 @@ public class WebServices : MonoBehaviour
     {
         Dictionary<string, string> headerData = new Dictionary<string, string>()
         {
-            { "Authorization",  ((ApiUrl.token.Length>0)? ApiUrl.token:"" )}
+            { "Authorization", "Bearer " + ((ApiUrl.token.Length>0)? ApiUrl.token:"" )}
         };
         UnityWebRequest uwr = UnityWebRequest.Delete(uri);
         // UnityWebRequest.Delete attaches no download handler, so one is added here to read the
@@ -287,6 +290,7 @@ public class WebServices : MonoBehaviour
         {
             callbackOnFinish(uwr.downloadHandler.text, false, string.Empty);
         }
+        uwr.Dispose();
     }
 
     /// <summary>
@@ -299,8 +303,8 @@ public class WebServices : MonoBehaviour
     {
         UnityWebRequest request = UnityWebRequestTexture.GetTexture(URL);
         yield return request.SendWebRequest();
-        // Only connection errors are skipped. Any other failure still runs GetContent below.
-        if (request.result == UnityWebRequest.Result.ConnectionError)
+        // Any unsuccessful request is skipped; only a successful one runs GetContent below.
+        if (request.result != UnityWebRequest.Result.Success)
         {
             Debug.LogError("Download failed");
         }
@@ -346,7 +350,7 @@ public class WebServices : MonoBehaviour
         Debug.Log("Downloading Video..");
         yield return www.SendWebRequest();
 
-        if (www.result == UnityWebRequest.Result.ConnectionError)
+        if (www.result != UnityWebRequest.Result.Success)
         {
             Debug.Log(www.error);
         }

@@ -260,6 +260,8 @@ public class JobTests : HubTest
         Assert.Equal(8, picture.sprite.texture.width);
         Call(WebServices.instance.DownloadVideo(ServerUrl + "/files/OhmsLaw.msi", "intro.mp4"));
         Assert.Contains("Ohm's Law", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Videos", "intro.mp4")));
+        Call(WebServices.instance.DownloadVideo(ServerUrl + "/files/Missing.msi", "missing.mp4"));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Videos", "missing.mp4")));
     }
 
     [Fact]

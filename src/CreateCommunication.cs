@@ -66,7 +66,7 @@ public class CreateCommunication : MonoBehaviour
 
                 UnityEngine.Debug.Log("Login data prepared");
 
-                string compressedData = Convert.ToBase64String(Encoding.ASCII.GetBytes(data));
+                string compressedData = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
 
                 file1.Write(Encoding.ASCII.GetBytes(compressedData));
                 file1.Close();
@@ -101,7 +101,7 @@ public class CreateCommunication : MonoBehaviour
 
                 UnityEngine.Debug.Log("Login data prepared");
 
-                string compressedData = Convert.ToBase64String(Encoding.ASCII.GetBytes(data));
+                string compressedData = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
 
                 file1.Write(Encoding.ASCII.GetBytes(compressedData));
                 file1.Close();
@@ -121,7 +121,7 @@ public class CreateCommunication : MonoBehaviour
         if (File.Exists(documentsPath + "\\HubData.txt"))
         {
             var base64EncodedBytes = System.Convert.FromBase64String(File.ReadAllText(documentsPath + "\\HubData.txt"));
-            string[] data = Encoding.ASCII.GetString(base64EncodedBytes).Split(",");
+            string[] data = Encoding.UTF8.GetString(base64EncodedBytes).Split(",", 2);
             if (data.Length > 1)
             {
                 userNameInput.text = data[0];

@@ -5,6 +5,7 @@ using UnityEngine;
 public class ShowMessage : MonoBehaviour
 {
     public float timeToShowMessage = 5f;
+    private Coroutine countdown;
 
     /// <summary>
     /// Each enable starts a fresh countdown, so a message shown again stays the full time before
@@ -12,7 +13,7 @@ public class ShowMessage : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        StartCoroutine(EnableMessage());
+        countdown = StartCoroutine(EnableMessage());
     }
     IEnumerator EnableMessage()
     {
@@ -21,6 +22,6 @@ public class ShowMessage : MonoBehaviour
     }
     void OnDisable()
     {
-        StopCoroutine(EnableMessage());
+        StopCoroutine(countdown);
     }
 }

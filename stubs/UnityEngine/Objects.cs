@@ -285,6 +285,11 @@ namespace UnityEngine
             Host.StopCoroutines(c => c.owner == this && c.routine == routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            Host.StopCoroutines(c => c.owner == this && c == routine);
+        }
+
         /// <summary>
         /// Unity stops only coroutines started by name here, and nothing starts one by name.
         /// </summary>

@@ -91,6 +91,17 @@ public class StructureData : MonoBehaviour
             UIContainer._uIContainer.noInternet.SetActive(false);
             StartCoroutine(WebServices.instance.GETRequestDataWithoutAuthorization(ApiUrl._apiUrl.allVrContent, (string data, bool iserror, string errorMsg) =>
             {
+                if (iserror)
+                {
+                    // The request failed: the saved catalogue is read, as offline.
+                    data = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.allVRDataFile);
+                    if (data == string.Empty)
+                    {
+                        UIContainer._uIContainer.noInternet.GetComponent<TMP_Text>().text = "No Internet Access";
+                        UIContainer._uIContainer.noInternet.SetActive(true);
+                        return;
+                    }
+                }
                 Debug.Log("Response All VR : " + data);
 
                 JsonData data1 = JsonMapper.ToObject(data);

@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using TMPro;
 using UnityEngine;
@@ -74,6 +76,25 @@ public class RuleTests : HubTest
         Assert.Matches(@"(?s)\[Physics\].*\[Chemistry\].*\[Biology\]", screen);
         Assert.Contains("Topic: Simple Pendulum", screen);
         Assert.DoesNotContain("NoInternet", screen);
+
+        // The network is up, but the content API is not: the catalogue comes from the saved file too.
+        string saved = File.ReadAllText(Saved("allVRData.json"));
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        probe.Stop();
+        GoOnline();
+        Environment.SetEnvironmentVariable("CONTENT_API_URL", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port);
+        try
+        {
+            Start();
+            Run("wait 7");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("CONTENT_API_URL", ServerUrl);
+        }
+        Assert.Matches(@"(?s)\[Physics\].*\[Chemistry\].*\[Biology\]", Show());
+        Assert.Equal(saved, File.ReadAllText(Saved("allVRData.json")));
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -44,7 +45,11 @@ public class RunExeDemo : MonoBehaviour
                 int m = k;
 
                 UnityEngine.Debug.Log("III : "+j+"KKKK : "+m );
-                g.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => OnClickDownloadExe(m, _data[i]._rawData[m].downloadPath));
+                // The row names its last item, and its buttons act on that item alone.
+                g.transform.GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
+                g.transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+                g.transform.GetChild(3).GetComponent<Button>().onClick.RemoveAllListeners();
+                g.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => OnClickDownloadExe(i, _data[i]._rawData[m].downloadPath));
                 g.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => OnClickInstallExe(g,i,m));
                 g.transform.GetChild(3).GetComponent<Button>().onClick.AddListener(() => OnClickRunExe(m, _data[i]._rawData[m].companyName, _data[i]._rawData[m].exeName));
             }
@@ -95,6 +100,7 @@ public class RunExeDemo : MonoBehaviour
         process.StartInfo.UseShellExecute = true;
         process.StartInfo.Arguments = "/select";
         process.Start();
+        process.Dispose();
     }
 
 
@@ -112,8 +118,10 @@ public class RunExeDemo : MonoBehaviour
         info.FileName = "msiexec";
         p.StartInfo = info;
         p.EnableRaisingEvents = true;
+        // Exited comes on a worker thread: the button is set on the main thread.
+        SynchronizationContext mainThread = SynchronizationContext.Current;
 
-        p.Exited += (object sender, EventArgs e) =>
+        p.Exited += (object sender, EventArgs e) => mainThread.Post(state =>
         {
 
             if (isFileInstalled(getPathOfExe(_data[dataIndex]._rawData[rawDataIndex].companyName, _data[dataIndex]._rawData[rawDataIndex].exeName)))
@@ -127,7 +135,8 @@ public class RunExeDemo : MonoBehaviour
                 UnityEngine.Debug.Log("Not Installed Succesfully");
                 currentObject.transform.GetChild(3).GetComponent<Button>().interactable = false;
             }
-        };
+            p.Dispose();
+        }, null);
        p.Start();
 
     }

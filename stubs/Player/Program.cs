@@ -19,6 +19,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        SynchronizationContext.SetSynchronizationContext(Host.MainThreadContext);
         Scenes.Load(args.Length > 0 ? args[0] : "hub");
         BlockingCollection<string> lines = new BlockingCollection<string>();
         new Thread(() =>

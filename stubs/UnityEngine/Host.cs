@@ -4,9 +4,11 @@
 // first Update, then Update, coroutines and the end-of-frame destroys.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -31,6 +33,12 @@ namespace UnityEngine
         /// The object that the last Select() or click selected, as an EventSystem keeps it.
         /// </summary>
         public static GameObject Selected { get; internal set; }
+
+        /// <summary>
+        /// Unity's SynchronizationContext of the main thread, which the Player sets there: work posted
+        /// to it from any thread runs in the next frame.
+        /// </summary>
+        public static readonly SynchronizationContext MainThreadContext = new FrameContext();
         #endregion
 
         #region Player
@@ -129,6 +137,7 @@ namespace UnityEngine
                     Step(c);
                 }
             }
+            ((FrameContext)MainThreadContext).RunPosted();
             Input.EndFrame();
             DestroyPending();
         }
@@ -426,5 +435,23 @@ namespace UnityEngine
             HasQuit = true;
         }
         #endregion
+
+        private sealed class FrameContext : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                posted.Enqueue(() => callback(state));
+            }
+
+            internal void RunPosted()
+            {
+                while (posted.TryDequeue(out Action work))
+                {
+                    Run(work);
+                }
+            }
+        }
     }
 }

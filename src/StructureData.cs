@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using System.Linq;
+using System.Threading;
 using Debug = UnityEngine.Debug;
 
 
@@ -57,6 +58,8 @@ public class StructureData : MonoBehaviour
     public string userId;
 
     private IEnumerator downloadCoroutine;
+    // The requests of the downloads in progress, disposed also where their coroutine is stopped.
+    private List<UnityWebRequest> downloadRequests = new List<UnityWebRequest>();
 
     public bool timer;
     public float timing;
@@ -211,6 +214,10 @@ public class StructureData : MonoBehaviour
         libBtn.transform.GetChild(0).GetComponent<TMP_Text>().color = Color.white;
         libBtn.GetComponent<Image>().color = new Color32(255, 255, 255, 0);
 
+        if (uiData.catagoryDatas.Count == 0)
+        {
+            return;
+        }
         titleTxt.text = uiData.catagoryDatas[0].subjectName;
         if (!isCategoryDataLoaded)
         {
@@ -782,7 +789,10 @@ public class StructureData : MonoBehaviour
         Button cancelBtn = expObject.GetChild(expIndex).GetChild(8).GetComponent<Button>();
         cancelBtn.gameObject.SetActive(true);
 
-        cancelBtn.onClick.AddListener(() => ShowCancelConfirmationPrompt(updateBtn, downloadBtn, cancelBtn, categoryIndex, me, rename, isUpdate));
+        UnityWebRequest www = UnityWebRequest.Get(downloadUrl);
+        downloadRequests.Add(www);
+
+        cancelBtn.onClick.AddListener(() => ShowCancelConfirmationPrompt(updateBtn, downloadBtn, cancelBtn, categoryIndex, me, www, rename, isUpdate));
 
         if (!isUpdate)
         {
@@ -796,8 +806,6 @@ public class StructureData : MonoBehaviour
             updateBtn.interactable = false;
             updateButtons.Add(updateBtn);
         }
-
-        UnityWebRequest www = UnityWebRequest.Get(downloadUrl);
 
         www.SendWebRequest();
 
@@ -904,6 +912,8 @@ public class StructureData : MonoBehaviour
                         UIContainer._uIContainer.noInternet.GetComponent<TMP_Text>().text = "Downloading Or Updating Failed, Please Check Internet";
                         UIContainer._uIContainer.noInternet.SetActive(true);
                         cancelBtn.gameObject.SetActive(false);
+                        downloadRequests.ForEach(request => request.Dispose());
+                        downloadRequests.Clear();
                         StopAllCoroutines();
 
                         isDownloadFailed = true;
@@ -941,7 +951,7 @@ public class StructureData : MonoBehaviour
 
             if (!isDownloadFailed)
             {
-                if (www.result == UnityWebRequest.Result.ProtocolError)
+                if (www.result != UnityWebRequest.Result.Success)
                 {
                     Debug.Log("webRequestResultProtocolError : " + www.result.ToString());
                     expObject.GetChild(expIndex).GetChild(3).gameObject.SetActive(true);
@@ -949,11 +959,15 @@ public class StructureData : MonoBehaviour
                     {
                         updateTxt.text = "Update";
                         updateBtn.interactable = true;
+                        updateBtn.GetComponent<CheckForDownload>().isDownloading = false;
+                        updateButtons.Remove(updateBtn);
                     }
                     else
                     {
                         percTxt.text = "Download";
                         downloadBtn.interactable = true;
+                        downloadBtn.GetComponent<CheckForDownload>().isDownloading = false;
+                        downloadButtons.Remove(downloadBtn);
                     }
 
                     libScrollView.transform.GetChild(0).GetChild(0).GetChild(categoryIndex).GetComponent<HideMenuData>().downloadIndicator.enabled = false;
@@ -1010,7 +1024,7 @@ public class StructureData : MonoBehaviour
 
                         DisableIndicators(categoryIndex);
 
-                        if (downloadButtons.Count <= 1 && updateButtons.Count <= 1)
+                        if (downloadButtons.Count == 0 && updateButtons.Count == 0)
                         {
                             timer = false;
                         }
@@ -1020,6 +1034,7 @@ public class StructureData : MonoBehaviour
            
         }
 
+        downloadRequests.Remove(www);
         www.Dispose();
        
         cancelBtn.gameObject.SetActive(false);
@@ -1031,7 +1046,7 @@ public class StructureData : MonoBehaviour
             File.Move(Path.Combine(path, fileName), Path.Combine(path, rename));
     }
 
-    private void ShowCancelConfirmationPrompt(Button updateBtn, Button downloadBtn, Button cancelBtn, int categoryIndex, IEnumerator ienum, string rename, bool isUpdate = false)
+    private void ShowCancelConfirmationPrompt(Button updateBtn, Button downloadBtn, Button cancelBtn, int categoryIndex, IEnumerator ienum, UnityWebRequest request, string rename, bool isUpdate = false)
     {
         UIContainer._uIContainer.cancelPrompt.SetActive(true);
 
@@ -1072,6 +1087,8 @@ public class StructureData : MonoBehaviour
             UIContainer._uIContainer.noInternet.GetComponent<TMP_Text>().text = "Downloading or updating cancelled for " + renameTxt;
             UIContainer._uIContainer.noInternet.SetActive(true);
             cancelBtn.gameObject.SetActive(false);
+            downloadRequests.Remove(request);
+            request.Dispose();
             StopCoroutine(ienum);
 
         }
@@ -1117,11 +1134,12 @@ public class StructureData : MonoBehaviour
 
         process.StartInfo = startInfo;
         process.EnableRaisingEvents = true;
-        process.Start();
 
         bool isUpdateAvailble = libUiData.libUiCatagoryDatas[categoryIndex].libCatagorySubData[expIndex].isUpdateAvailable;
+        // Exited comes on a worker thread: the entry is updated on the main thread.
+        SynchronizationContext mainThread = SynchronizationContext.Current;
 
-        process.Exited += (object sender, EventArgs e) =>
+        process.Exited += (object sender, EventArgs e) => mainThread.Post(state =>
         {
 
 
@@ -1174,8 +1192,9 @@ public class StructureData : MonoBehaviour
 
             }
 
-
-        };
+            process.Dispose();
+        }, null);
+        process.Start();
     }
     /*Run Exe*/
     public void runExe(int k, int d)
@@ -1233,6 +1252,7 @@ public class StructureData : MonoBehaviour
                     pr.StartInfo.Arguments = "/select";
 
                     pr.Start();
+                    pr.Dispose();
                 }
 
                 break;
@@ -1300,13 +1320,15 @@ public class StructureData : MonoBehaviour
                 StartInfo = { Arguments = "/q", FileName = unInstallPath },
                 EnableRaisingEvents = true
             };
-            process.Start();
-            process.Exited += (object sender, EventArgs e) =>
+            // Exited comes on a worker thread: the install starts from the main thread.
+            SynchronizationContext mainThread = SynchronizationContext.Current;
+            process.Exited += (object sender, EventArgs e) => mainThread.Post(state =>
             {
                 Debug.Log("Exited Call");
                 InstallExe(k, d, btn_text.transform.parent.parent.gameObject);
-
-            };
+                process.Dispose();
+            }, null);
+            process.Start();
 
         }
         else
@@ -1735,6 +1757,7 @@ public class StructureData : MonoBehaviour
     }
     private void OnDestroy()
     {
+        downloadRequests.ForEach(request => request.Dispose());
         StopAllCoroutines();
     }
     #endregion

@@ -24,10 +24,7 @@ public abstract class HubTest : IDisposable
     #region Methods
     static HubTest()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        ServerUrl = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        ServerUrl = FreeUrl();
         Environment.SetEnvironmentVariable("CONTENT_API_URL", ServerUrl);
         Environment.SetEnvironmentVariable("http_proxy", ServerUrl);
         Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
@@ -48,6 +45,18 @@ public abstract class HubTest : IDisposable
     {
         GoOffline();
         Directory.Delete(Folder, true);
+    }
+
+    /// <summary>
+    /// An address on 127.0.0.1 with a port that nothing listens on.
+    /// </summary>
+    protected static string FreeUrl()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return url;
     }
 
     protected static void GoOnline(params string[] settings)

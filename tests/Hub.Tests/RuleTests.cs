@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using TMPro;
 using UnityEngine;
@@ -79,11 +77,8 @@ public class RuleTests : HubTest
 
         // The network is up, but the content API is not: the catalogue comes from the saved file too.
         string saved = File.ReadAllText(Saved("allVRData.json"));
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        probe.Stop();
         GoOnline();
-        Environment.SetEnvironmentVariable("CONTENT_API_URL", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port);
+        Environment.SetEnvironmentVariable("CONTENT_API_URL", FreeUrl());
         try
         {
             Start();

@@ -28,17 +28,17 @@ public class CreateCommunication : MonoBehaviour
     public void WriteData(string[] login)
     {
         string systemDrive = Path.GetPathRoot(Environment.SystemDirectory);
-        string userDocDir = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+        string userProfilePath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 
-        UnityEngine.Debug.Log("SystemDrive : " + systemDrive + "User : " + userDocDir);
+        UnityEngine.Debug.Log("SystemDrive : " + systemDrive + "User : " + userProfilePath);
 
-        string[] paths = { userDocDir };
+        string[] paths = { userProfilePath };
 
-        string path1 = checkPathForFile(paths);
+        string hubDataFolder = checkPathForFile(paths);
 
-        if (Directory.Exists(path1))
+        if (Directory.Exists(hubDataFolder))
         {
-            if (File.Exists(path1 + "\\HubData.txt"))
+            if (File.Exists(hubDataFolder + "\\HubData.txt"))
             {
                 string[] newArrayData = new string[login.Length];
 
@@ -54,9 +54,9 @@ public class CreateCommunication : MonoBehaviour
                     }
                 }
 
-                FileStream file1 = new FileStream(path1 + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                file1.SetLength(0);
-                file1.Flush();
+                FileStream file = new FileStream(hubDataFolder + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                file.SetLength(0);
+                file.Flush();
 
                 string data = "";
                 for (int i = 0; i < login.Length; i++)
@@ -66,10 +66,10 @@ public class CreateCommunication : MonoBehaviour
 
                 UnityEngine.Debug.Log("Login data prepared");
 
-                string compressedData = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
+                string encodedData = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
 
-                file1.Write(Encoding.ASCII.GetBytes(compressedData));
-                file1.Close();
+                file.Write(Encoding.ASCII.GetBytes(encodedData));
+                file.Close();
                 UIContainer._uIContainer.loginScreen.SetActive(false);
                 UIContainer._uIContainer.MainScreen.SetActive(true);
             }
@@ -90,8 +90,8 @@ public class CreateCommunication : MonoBehaviour
                 }
 
                 // Create a new file     
-                FileStream file1 = new FileStream(path1 + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                file1.SetLength(0);
+                FileStream file = new FileStream(hubDataFolder + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                file.SetLength(0);
 
                 string data = "";
                 for (int i = 0; i < login.Length; i++)
@@ -101,10 +101,10 @@ public class CreateCommunication : MonoBehaviour
 
                 UnityEngine.Debug.Log("Login data prepared");
 
-                string compressedData = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
+                string encodedData = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
 
-                file1.Write(Encoding.ASCII.GetBytes(compressedData));
-                file1.Close();
+                file.Write(Encoding.ASCII.GetBytes(encodedData));
+                file.Close();
                 UIContainer._uIContainer.loginScreen.SetActive(false);
                 UIContainer._uIContainer.MainScreen.SetActive(true);
             }
@@ -116,11 +116,11 @@ public class CreateCommunication : MonoBehaviour
         TMP_InputField userNameInput = GameObject.Find("EMail").GetComponent<TMP_InputField>();
         TMP_InputField userPassInput = GameObject.Find("Password").GetComponent<TMP_InputField>();
 
-        string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+        string userProfilePath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 
-        if (File.Exists(documentsPath + "\\HubData.txt"))
+        if (File.Exists(userProfilePath + "\\HubData.txt"))
         {
-            var base64EncodedBytes = System.Convert.FromBase64String(File.ReadAllText(documentsPath + "\\HubData.txt"));
+            var base64EncodedBytes = System.Convert.FromBase64String(File.ReadAllText(userProfilePath + "\\HubData.txt"));
             string[] data = Encoding.UTF8.GetString(base64EncodedBytes).Split(",", 2);
             if (data.Length > 1)
             {
@@ -132,13 +132,13 @@ public class CreateCommunication : MonoBehaviour
 
     public void clearFileDataOnLogout()
     {
-        string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+        string userProfilePath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 
-        if (File.Exists(documentsPath + "\\HubData.txt"))
+        if (File.Exists(userProfilePath + "\\HubData.txt"))
         {
-            FileStream file1 = new FileStream(documentsPath + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-            file1.SetLength(0);
-            file1.Close();
+            FileStream file = new FileStream(userProfilePath + "\\HubData.txt", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+            file.SetLength(0);
+            file.Close();
         }
     }
 

@@ -182,14 +182,14 @@ public class LoginScript : MonoBehaviour
                     if (!(bool)loginData["isTermsAccepted"])
                     {
 
-                        string requestData2 = "{" +
+                        string licenseRequestData = "{" +
                        "\"userID\":" + new JsonData(email).ToJson() + ", " +
                        "\"clientCode\":\"" + loginData["clientCode"] + "\", " +
                        "\"roleCode\":\"" + loginData["roleCode"] + "\"}";
 
-                        Debug.Log("requestData2 "+ requestData2);
+                        Debug.Log("licenseRequestData "+ licenseRequestData);
 
-                        StartCoroutine(WebServices.instance.PUTRequestData(ApiUrl._apiUrl.userLicense, requestData2, (string licenseResponse, bool licenseError, string licenseErrorMsg) =>
+                        StartCoroutine(WebServices.instance.PUTRequestData(ApiUrl._apiUrl.userLicense, licenseRequestData, (string licenseResponse, bool licenseError, string licenseErrorMsg) =>
                         {
                             if (licenseError)
                             {
@@ -215,7 +215,7 @@ public class LoginScript : MonoBehaviour
                         }));
                     }
 
-                    StartCoroutine(WebServices.instance.GETRequestData(ApiUrl._apiUrl.usersubscribedVr + email + "/" + StructureData.GetMacAddress(), (string appStatus, bool vrError, string Err1) =>
+                    StartCoroutine(WebServices.instance.GETRequestData(ApiUrl._apiUrl.usersubscribedVr + email + "/" + StructureData.GetMacAddress(), (string appStatus, bool vrError, string vrErrorMsg) =>
                     {
                         if (vrError)
                         {
@@ -249,16 +249,16 @@ public class LoginScript : MonoBehaviour
         }
         else
         {
-            string loginData1 = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.loginDataFile);
-            if (loginData1 == string.Empty && !CheckInternet.isInternetAvailable())
+            string loginData = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.loginDataFile);
+            if (loginData == string.Empty && !CheckInternet.isInternetAvailable())
             {
                 Debug.Log("OnLoginButton Click");
                 UIContainer._uIContainer.noInternet.GetComponent<TMP_Text>().text = "No Internet Access";
                 UIContainer._uIContainer.noInternet.SetActive(true);
                 return;
             }
-            JsonData jsondata1 = JsonMapper.ToObject(loginData1);
-            SetLoginData(jsondata1);
+            JsonData jsondata = JsonMapper.ToObject(loginData);
+            SetLoginData(jsondata);
 
             string subscribedVrData = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.mySubscribedVRFile);
             if (subscribedVrData == string.Empty)
@@ -365,7 +365,7 @@ public class LoginScript : MonoBehaviour
     {
         try
         {
-            var addr = new System.Net.Mail.MailAddress(emailInput);
+            new System.Net.Mail.MailAddress(emailInput);
             return true;
         }
         catch (System.FormatException)

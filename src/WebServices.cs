@@ -314,17 +314,17 @@ public class WebServices : MonoBehaviour
 
             // The pivot (0,0) puts the sprite origin at the bottom-left, and the rect covers the
             // whole texture.
-            Sprite sprite2 = Sprite.Create(
+            Sprite sprite = Sprite.Create(
             iconTexture,
             new Rect(0, 0, iconTexture.width, iconTexture.height),
             new Vector2(0, 0));
             try
             {
 
-                image.sprite = sprite2;
+                image.sprite = sprite;
                 // Full white, opaque colour so the sprite shows untinted even if the Image was
                 // dimmed or hidden before.
-                image.color = new Color32(255, 255, 255, 255);
+                image.color = Color.white;
 
             }
             catch

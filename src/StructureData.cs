@@ -236,7 +236,7 @@ public class StructureData : MonoBehaviour
 
                 for (int j = 0; j < uiData.catagoryDatas[i].catagorySubDatas.Count; j++)
                 {
-                    Transform scrollContent = expObject.transform.GetChild(0).GetChild(0).transform;
+                    Transform scrollContent = expObject.transform.GetChild(0).GetChild(0);
                     GameObject expData = Instantiate(expDataPrefab, scrollContent);
 
                     HidePracticalData hidePracticalData = expData.GetComponent<HidePracticalData>();
@@ -360,7 +360,7 @@ public class StructureData : MonoBehaviour
 
                 for (int j = 0; j < libUiData.libUiCatagoryDatas[i].libCatagorySubData.Count; j++)
                 {
-                    Transform scrollContent = expObject.transform.GetChild(0).GetChild(0).transform;
+                    Transform scrollContent = expObject.transform.GetChild(0).GetChild(0);
                     GameObject expData = Instantiate(expDataPrefab, scrollContent);
 
                     HidePracticalData hidePracticalData = expData.GetComponent<HidePracticalData>();
@@ -457,7 +457,6 @@ public class StructureData : MonoBehaviour
                 GameObject expData = libraryContent.GetChild(k).GetChild(0).GetChild(0).GetChild(innerLoop_I).gameObject;
 
                 string imageURL = libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].imageURL;
-                string downloadURL = libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].url;
                 string renameFileName = libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].buildName;
 
                 //Here we add same variable for use anywhere (window user drive copy automaticaly)
@@ -750,9 +749,9 @@ public class StructureData : MonoBehaviour
     private int cnt = 0;
     private void DisableIndicators(int index)
     {
-        for (int i = 0; i < libraryContent.transform.GetChild(index).GetChild(0).GetChild(0).childCount; i++)
+        for (int i = 0; i < libraryContent.GetChild(index).GetChild(0).GetChild(0).childCount; i++)
         {
-            if (libraryContent.transform.GetChild(index).GetChild(0).GetChild(0).GetChild(i).GetComponent<HidePracticalData>().buttonTxt.text.Contains("%"))
+            if (libraryContent.GetChild(index).GetChild(0).GetChild(0).GetChild(i).GetComponent<HidePracticalData>().buttonTxt.text.Contains("%"))
             {
 
             }
@@ -770,7 +769,7 @@ public class StructureData : MonoBehaviour
             }
         }
 
-        if (cnt == libraryContent.transform.GetChild(index).GetChild(0).GetChild(0).childCount)
+        if (cnt == libraryContent.GetChild(index).GetChild(0).GetChild(0).childCount)
         {
             libScrollView.transform.GetChild(0).GetChild(0).GetChild(index).GetComponent<HideMenuData>().downloadIndicator.enabled = false;
         }
@@ -1051,7 +1050,6 @@ public class StructureData : MonoBehaviour
         UIContainer._uIContainer.cancelPrompt.SetActive(true);
 
         Button yesBtn = UIContainer._uIContainer.cancelPromptYesButton.GetComponent<Button>();
-        Button noBtn = UIContainer._uIContainer.cancelPromptNoButton.GetComponent<Button>();
 
         yesBtn.onClick.RemoveAllListeners();
         yesBtn.onClick.AddListener(() =>
@@ -1112,7 +1110,6 @@ public class StructureData : MonoBehaviour
         TMP_Text btnText = btn.transform.GetChild(1).GetComponent<TMP_Text>();
 
         HideMenuData hmd = libScrollView.transform.GetChild(0).GetChild(0).GetChild(categoryIndex).GetComponent<HideMenuData>();
-        string defaultFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.Windows);
 
 
         Debug.Log("1. Installer Path : " + path);
@@ -1385,18 +1382,17 @@ public class StructureData : MonoBehaviour
         string programFilesFolderPathx86 = Path.Combine(winDrive, "Program Files (x86)");
 
         string folderName = Path.Combine(companyName, exeFileName.Remove(exeFileName.IndexOf(".")));
-        string exefileName = exeFileName;
 
         string programExePath = Path.Combine(programFilesFolderPath, folderName);
         string programExePathx86 = Path.Combine(programFilesFolderPathx86, folderName);
 
         if (Directory.Exists(programExePath))
         {
-            return Path.Combine(programExePath, exefileName);
+            return Path.Combine(programExePath, exeFileName);
         }
         else if (Directory.Exists(programExePathx86))
         {
-            return Path.Combine(programExePathx86, exefileName);
+            return Path.Combine(programExePathx86, exeFileName);
         }
 
         return "";
@@ -1510,8 +1506,6 @@ public class StructureData : MonoBehaviour
     }
     public void onClickLogoutYesButton()
     {
-        UIContainer uiData = UIContainer._uIContainer;
-
         string fetchLogout = "{\"userId\":" + new JsonData(userId).ToJson() + "}";
         Debug.Log("Request => " + fetchLogout);
 
@@ -1551,7 +1545,7 @@ public class StructureData : MonoBehaviour
 
                     islibraryDataLoaded = false;
 
-                    uiData.username.text = string.Empty;
+                    UIContainer._uIContainer.username.text = string.Empty;
                     UIContainer._uIContainer.loginBtnMsg.text = "Login";
                     UIContainer._uIContainer.logoutScreen.SetActive(false);
 
@@ -1589,7 +1583,7 @@ public class StructureData : MonoBehaviour
             DataStorage._dataStorage.DeleteFileOfUserData();
             islibraryDataLoaded = false;
 
-            uiData.username.text = string.Empty;
+            UIContainer._uIContainer.username.text = string.Empty;
             PlayerPrefsKeys.isLoggedIn = false;
             UIContainer._uIContainer.loginBtnMsg.text = "Login";
             UIContainer._uIContainer.logoutScreen.SetActive(false);

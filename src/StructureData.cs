@@ -107,37 +107,37 @@ public class StructureData : MonoBehaviour
                 }
                 Debug.Log("Response All VR : " + data);
 
-                JsonData data1 = JsonMapper.ToObject(data);
+                JsonData catalogue = JsonMapper.ToObject(data);
 
                 //Call For Write Data
                 DataStorage._dataStorage.writeJsonData(PlayerPrefsKeys.allVRDataFile, data);
 
-                for (int i = 0; i < data1.Count; i++)
+                for (int i = 0; i < catalogue.Count; i++)
                 {
                     CatagoryData catagoryData = new CatagoryData();
 
-                    catagoryData.subjectID = data1[i]["subjectID"]?.ToString() ?? "";
-                    catagoryData.subjectName = data1[i]["subjectName"]?.ToString() ?? "";
-                    catagoryData.sequenceNo = int.Parse(data1[i]["sequenceNo"]?.ToString() ?? "");
+                    catagoryData.subjectID = catalogue[i]["subjectID"]?.ToString() ?? "";
+                    catagoryData.subjectName = catalogue[i]["subjectName"]?.ToString() ?? "";
+                    catagoryData.sequenceNo = int.Parse(catalogue[i]["sequenceNo"]?.ToString() ?? "");
                     uiData.catagoryDatas.Add(catagoryData);
 
                     catagoryData.catagorySubDatas = new List<vrModels>();
 
-                    for (int j = 0; j < data1[i]["vrModels"].Count; j++)
+                    for (int j = 0; j < catalogue[i]["vrModels"].Count; j++)
                     {
                         vrModels vr = new vrModels();
 
-                        vr.uuid = data1[i]["vrModels"][j]["uuid"]?.ToString() ?? "";
-                        vr.name = data1[i]["vrModels"][j]["name"]?.ToString() ?? "";
-                        vr.description = data1[i]["vrModels"][j]["description"]?.ToString() ?? "";
-                        vr.overView = data1[i]["vrModels"][j]["overview"]?.ToString() ?? "";
-                        vr.imageURL = data1[i]["vrModels"][j]["imageURL"]?.ToString() ?? "";
-                        vr.url = data1[i]["vrModels"][j]["url"]?.ToString() ?? "";
-                        vr.updatedOn = DateTime.Parse(data1[i]["vrModels"][j]["updatedOn"]?.ToString() ?? "");
-                        vr.category = data1[i]["vrModels"][j]["category"]?.ToString() ?? "";
-                        vr.subCategory = data1[i]["vrModels"][j]["subCategory"]?.ToString() ?? "";
-                        vr.level = data1[i]["vrModels"][j]["level"]?.ToString() ?? "";
-                        vr.folderName = data1[i]["vrModels"][j]["folderName"]?.ToString() ?? "";
+                        vr.uuid = catalogue[i]["vrModels"][j]["uuid"]?.ToString() ?? "";
+                        vr.name = catalogue[i]["vrModels"][j]["name"]?.ToString() ?? "";
+                        vr.description = catalogue[i]["vrModels"][j]["description"]?.ToString() ?? "";
+                        vr.overView = catalogue[i]["vrModels"][j]["overview"]?.ToString() ?? "";
+                        vr.imageURL = catalogue[i]["vrModels"][j]["imageURL"]?.ToString() ?? "";
+                        vr.url = catalogue[i]["vrModels"][j]["url"]?.ToString() ?? "";
+                        vr.updatedOn = DateTime.Parse(catalogue[i]["vrModels"][j]["updatedOn"]?.ToString() ?? "");
+                        vr.category = catalogue[i]["vrModels"][j]["category"]?.ToString() ?? "";
+                        vr.subCategory = catalogue[i]["vrModels"][j]["subCategory"]?.ToString() ?? "";
+                        vr.level = catalogue[i]["vrModels"][j]["level"]?.ToString() ?? "";
+                        vr.folderName = catalogue[i]["vrModels"][j]["folderName"]?.ToString() ?? "";
 
                         catagoryData.catagorySubDatas.Add(vr);
                     }
@@ -153,34 +153,34 @@ public class StructureData : MonoBehaviour
             string data = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.allVRDataFile);
             if (data != string.Empty)
             {
-                JsonData data1 = JsonMapper.ToObject(data);
+                JsonData catalogue = JsonMapper.ToObject(data);
 
-                for (int i = 0; i < data1.Count; i++)
+                for (int i = 0; i < catalogue.Count; i++)
                 {
                     CatagoryData catagoryData = new CatagoryData();
 
-                    catagoryData.subjectID = data1[i]["subjectID"]?.ToString() ?? "";
-                    catagoryData.subjectName = data1[i]["subjectName"]?.ToString() ?? "";
-                    catagoryData.sequenceNo = int.Parse(data1[i]["sequenceNo"]?.ToString() ?? "");
+                    catagoryData.subjectID = catalogue[i]["subjectID"]?.ToString() ?? "";
+                    catagoryData.subjectName = catalogue[i]["subjectName"]?.ToString() ?? "";
+                    catagoryData.sequenceNo = int.Parse(catalogue[i]["sequenceNo"]?.ToString() ?? "");
                     uiData.catagoryDatas.Add(catagoryData);
 
                     catagoryData.catagorySubDatas = new List<vrModels>();
 
-                    for (int j = 0; j < data1[i]["vrModels"].Count; j++)
+                    for (int j = 0; j < catalogue[i]["vrModels"].Count; j++)
                     {
                         vrModels vr = new vrModels();
 
-                        vr.uuid = data1[i]["vrModels"][j]["uuid"]?.ToString() ?? "";
-                        vr.name = data1[i]["vrModels"][j]["name"]?.ToString() ?? "";
-                        vr.description = data1[i]["vrModels"][j]["description"]?.ToString() ?? "";
-                        vr.overView = data1[i]["vrModels"][j]["overview"]?.ToString() ?? "";
-                        vr.imageURL = data1[i]["vrModels"][j]["imageURL"]?.ToString() ?? "";
-                        vr.url = data1[i]["vrModels"][j]["url"]?.ToString() ?? "";
-                        vr.updatedOn = DateTime.Parse(data1[i]["vrModels"][j]["updatedOn"]?.ToString() ?? "");
-                        vr.category = data1[i]["vrModels"][j]["category"]?.ToString() ?? "";
-                        vr.subCategory = data1[i]["vrModels"][j]["subCategory"]?.ToString() ?? "";
-                        vr.level = data1[i]["vrModels"][j]["level"]?.ToString() ?? "";
-                        vr.folderName = data1[i]["vrModels"][j]["folderName"]?.ToString() ?? "";
+                        vr.uuid = catalogue[i]["vrModels"][j]["uuid"]?.ToString() ?? "";
+                        vr.name = catalogue[i]["vrModels"][j]["name"]?.ToString() ?? "";
+                        vr.description = catalogue[i]["vrModels"][j]["description"]?.ToString() ?? "";
+                        vr.overView = catalogue[i]["vrModels"][j]["overview"]?.ToString() ?? "";
+                        vr.imageURL = catalogue[i]["vrModels"][j]["imageURL"]?.ToString() ?? "";
+                        vr.url = catalogue[i]["vrModels"][j]["url"]?.ToString() ?? "";
+                        vr.updatedOn = DateTime.Parse(catalogue[i]["vrModels"][j]["updatedOn"]?.ToString() ?? "");
+                        vr.category = catalogue[i]["vrModels"][j]["category"]?.ToString() ?? "";
+                        vr.subCategory = catalogue[i]["vrModels"][j]["subCategory"]?.ToString() ?? "";
+                        vr.level = catalogue[i]["vrModels"][j]["level"]?.ToString() ?? "";
+                        vr.folderName = catalogue[i]["vrModels"][j]["folderName"]?.ToString() ?? "";
 
                         catagoryData.catagorySubDatas.Add(vr);
 
@@ -450,24 +450,24 @@ public class StructureData : MonoBehaviour
 
             for (int i = 0; i < libUiData.libUiCatagoryDatas[k].libCatagorySubData.Count; i++)
             {
-                int innerLoop_I = i;
+                int expIndex = i;
 
-                Debug.Log("K : " + k + " D : " + innerLoop_I);
+                Debug.Log("K : " + k + " D : " + expIndex);
 
-                GameObject expData = libraryContent.GetChild(k).GetChild(0).GetChild(0).GetChild(innerLoop_I).gameObject;
+                GameObject expData = libraryContent.GetChild(k).GetChild(0).GetChild(0).GetChild(expIndex).gameObject;
 
-                string imageURL = libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].imageURL;
-                string renameFileName = libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].buildName;
+                string imageURL = libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].imageURL;
+                string renameFileName = libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].buildName;
 
                 //Here we add same variable for use anywhere (window user drive copy automaticaly)
                 string path = Path.Combine(new DirectoryInfo(Environment.SystemDirectory).Root.FullName + "Users\\" + Environment.UserName + "\\Downloads");
 
                 GameObject expDescription = expData.transform.GetChild(1).gameObject;
 
-                TMP_Text txtLibTopicName = expData.transform.GetChild(2).GetChild(1).GetComponent<TMP_Text>();
+                TMP_Text launchButtonTxt = expData.transform.GetChild(2).GetChild(1).GetComponent<TMP_Text>();
                 Button launchButton = expData.transform.GetChild(2).GetComponent<Button>();
 
-                Image expImage = libraryContent.GetChild(k).GetChild(0).GetChild(0).GetChild(innerLoop_I).GetComponent<HidePracticalData>().image;
+                Image expImage = libraryContent.GetChild(k).GetChild(0).GetChild(0).GetChild(expIndex).GetComponent<HidePracticalData>().image;
 
                 TMP_Text descriptionTxt = expDescription.GetComponent<TMP_Text>();
                 HideMenuData topParentMenu = libScrollView.transform.GetChild(0).GetChild(0).GetChild(k).GetComponent<HideMenuData>();
@@ -477,30 +477,30 @@ public class StructureData : MonoBehaviour
                     Davinci.get().setFadeTime(0).load(imageURL).into(expImage).start();
                 }
 
-                Button btn = expData.transform.GetChild(7).GetComponent<Button>();
+                Button readMoreBtn = expData.transform.GetChild(7).GetComponent<Button>();
                 Button uninstallButton = expData.transform.GetChild(6).GetComponent<Button>();
                 TMP_Text uninstallButtonTxt = expData.transform.GetChild(6).GetChild(0).GetComponent<TMP_Text>();
                 uninstallButton.gameObject.SetActive(false);
 
-                if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].description != string.Empty)
+                if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].description != string.Empty)
                 {
 
-                    if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].overView != string.Empty)
+                    if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].overView != string.Empty)
                     {
-                        descriptionTxt.text = libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].description +
-                         "\n\n<b><size=120%>Overview</size></b>\n\n" + libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].overView;
+                        descriptionTxt.text = libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].description +
+                         "\n\n<b><size=120%>Overview</size></b>\n\n" + libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].overView;
 
                     }
                     else
                     {
-                        descriptionTxt.text = libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].description;
+                        descriptionTxt.text = libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].description;
                     }
 
-                    btn.onClick.RemoveAllListeners();
+                    readMoreBtn.onClick.RemoveAllListeners();
 
                     InfoPopup.SetActive(false);
                     descPopupTxt.text = "";
-                    btn.onClick.AddListener(() =>
+                    readMoreBtn.onClick.AddListener(() =>
                     {
                         InfoPopup.SetActive(true);
                         descriptionTxt.text = descriptionTxt.text.Replace("||", "\n");
@@ -508,15 +508,15 @@ public class StructureData : MonoBehaviour
                     });
                 }
 
-                if (isFileInstalled(getPathOfExe(libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].folderName, libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].buildName + ".exe")) &&
+                if (isFileInstalled(getPathOfExe(libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].folderName, libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].buildName + ".exe")) &&
                     !File.Exists(Path.Combine(path, renameFileName + ".msi")))
                 {
 
                     Debug.Log("If Launch");
 
-                    if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].isUpdateAvailable)
+                    if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].isUpdateAvailable)
                     {
-                        Debug.Log("isUpdateAvailable123 : " + libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].isUpdateAvailable.ToString());
+                        Debug.Log("isUpdateAvailable123 : " + libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].isUpdateAvailable.ToString());
 
                         uninstallButton.gameObject.SetActive(true);
                         uninstallButton.onClick.RemoveAllListeners();
@@ -525,18 +525,18 @@ public class StructureData : MonoBehaviour
                         uninstallButton.GetComponent<Image>().sprite = downloadSprite;
                         topParentMenu.downloadIndicator.enabled = true;
 
-                        uninstallButton.onClick.AddListener(() => ShowUpdateConfirmationPrompt(k, innerLoop_I, uninstallButtonTxt, true, true));
+                        uninstallButton.onClick.AddListener(() => ShowUpdateConfirmationPrompt(k, expIndex, uninstallButtonTxt, true, true));
                     }
 
                     launchButton.onClick.RemoveAllListeners();
                     launchButton.interactable = true;
-                    txtLibTopicName.text = "Launch";
+                    launchButtonTxt.text = "Launch";
                     launchButton.GetComponent<Image>().sprite = launchSprite;
-                    launchButton.onClick.AddListener(() => runExe(k, innerLoop_I));
+                    launchButton.onClick.AddListener(() => runExe(k, expIndex));
                 }
                 else if (File.Exists(Path.Combine(path, renameFileName + ".msi")))
                 {
-                    if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].isUpdateAvailable)
+                    if (libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].isUpdateAvailable)
                     {
                         uninstallButton.onClick.RemoveAllListeners();
                         uninstallButton.interactable = true;
@@ -545,17 +545,17 @@ public class StructureData : MonoBehaviour
                         launchButton.onClick.RemoveAllListeners();
                         launchButton.interactable = true;
 
-                        txtLibTopicName.text = "Launch";
+                        launchButtonTxt.text = "Launch";
                         launchButton.GetComponent<Image>().sprite = launchSprite;
-                        if (isFileInstalled(getPathOfExe(libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].folderName, libUiData.libUiCatagoryDatas[k].libCatagorySubData[innerLoop_I].buildName + ".exe")))
+                        if (isFileInstalled(getPathOfExe(libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].folderName, libUiData.libUiCatagoryDatas[k].libCatagorySubData[expIndex].buildName + ".exe")))
                         {
                             Debug.Log("If Launch 11");
-                            uninstallButton.onClick.AddListener(() => ShowUpdateConfirmationPrompt(k, innerLoop_I, uninstallButtonTxt, false, true));
-                            launchButton.onClick.AddListener(() => runExe(k, innerLoop_I));
+                            uninstallButton.onClick.AddListener(() => ShowUpdateConfirmationPrompt(k, expIndex, uninstallButtonTxt, false, true));
+                            launchButton.onClick.AddListener(() => runExe(k, expIndex));
                         }
                         else
                         {
-                            uninstallButton.onClick.AddListener(() => InstallExe(k, innerLoop_I, expData));
+                            uninstallButton.onClick.AddListener(() => InstallExe(k, expIndex, expData));
                             launchButton.gameObject.SetActive(false);
                         }
                         uninstallButton.gameObject.SetActive(true);
@@ -566,9 +566,9 @@ public class StructureData : MonoBehaviour
 
                         launchButton.onClick.RemoveAllListeners();
                         launchButton.interactable = true;
-                        txtLibTopicName.text = "Install";
+                        launchButtonTxt.text = "Install";
                         launchButton.GetComponent<Image>().sprite = installSprite;
-                        launchButton.onClick.AddListener(() => InstallExe(k, innerLoop_I, expData));
+                        launchButton.onClick.AddListener(() => InstallExe(k, expIndex, expData));
                     }
 
                 }
@@ -576,9 +576,9 @@ public class StructureData : MonoBehaviour
                 {
                     Debug.Log("Else Download");
                     launchButton.onClick.RemoveAllListeners();
-                    txtLibTopicName.text = "Download";
+                    launchButtonTxt.text = "Download";
                     launchButton.GetComponent<Image>().sprite = downloadSprite;
-                    launchButton.onClick.AddListener(() => DownloadInstaller(k, innerLoop_I, ApiUrl._apiUrl.msiDownload, false));
+                    launchButton.onClick.AddListener(() => DownloadInstaller(k, expIndex, ApiUrl._apiUrl.msiDownload, false));
                 }
             }
 
@@ -594,43 +594,43 @@ public class StructureData : MonoBehaviour
         {
             Debug.Log("K : " + k + " I : " + i);
 
-            int innerLoop_I = i;
+            int expIndex = i;
             GameObject expData = categoryContent.GetChild(k).GetChild(0).GetChild(0).GetChild(i).gameObject;
-            string imageURL = uiData.catagoryDatas[k].catagorySubDatas[innerLoop_I].imageURL;
+            string imageURL = uiData.catagoryDatas[k].catagorySubDatas[expIndex].imageURL;
 
             Image expImage = expData.transform.GetChild(0).GetComponent<Image>();
 
-            TMP_Text txtLibTopicName = expData.transform.GetChild(2).GetChild(1).GetComponent<TMP_Text>();
+            TMP_Text launchButtonTxt = expData.transform.GetChild(2).GetChild(1).GetComponent<TMP_Text>();
             Button launchButton = expData.transform.GetChild(2).GetComponent<Button>();
 
             TMP_Text descriptionTxt = expData.transform.GetChild(1).GetComponent<TMP_Text>();
 
-            Button btn = expData.transform.GetChild(7).GetComponent<Button>();
+            Button readMoreBtn = expData.transform.GetChild(7).GetComponent<Button>();
 
             Debug.Log("imageUrl : " + imageURL);
             if (imageURL != null)
             {
                 Davinci.get().setFadeTime(0).load(imageURL).into(expImage).start();
             }
-            if (uiData.catagoryDatas[k].catagorySubDatas[innerLoop_I].description != string.Empty)
+            if (uiData.catagoryDatas[k].catagorySubDatas[expIndex].description != string.Empty)
             {
 
-                if (uiData.catagoryDatas[k].catagorySubDatas[innerLoop_I].overView != string.Empty)
+                if (uiData.catagoryDatas[k].catagorySubDatas[expIndex].overView != string.Empty)
                 {
-                    descriptionTxt.text = uiData.catagoryDatas[k].catagorySubDatas[innerLoop_I].description +
-                        "\n\n<b><size=120%>Overview</size></b>\n\n" + uiData.catagoryDatas[k].catagorySubDatas[innerLoop_I].overView;
+                    descriptionTxt.text = uiData.catagoryDatas[k].catagorySubDatas[expIndex].description +
+                        "\n\n<b><size=120%>Overview</size></b>\n\n" + uiData.catagoryDatas[k].catagorySubDatas[expIndex].overView;
 
                 }
                 else
                 {
-                    descriptionTxt.text = uiData.catagoryDatas[k].catagorySubDatas[innerLoop_I].description;
+                    descriptionTxt.text = uiData.catagoryDatas[k].catagorySubDatas[expIndex].description;
                 }
 
-                btn.onClick.RemoveAllListeners();
+                readMoreBtn.onClick.RemoveAllListeners();
 
                 InfoPopup.SetActive(false);
                 descPopupTxt.text = "";
-                btn.onClick.AddListener(() =>
+                readMoreBtn.onClick.AddListener(() =>
                 {
                     InfoPopup.SetActive(true);
                     descriptionTxt.text = descriptionTxt.text.Replace("||", "\n");
@@ -697,16 +697,16 @@ public class StructureData : MonoBehaviour
                 Debug.Log("Genrated URL : " + data);
                 Debug.Log("Removed doubleQute : " + data.Substring(1, data.Length - 2));
 
-                string genRedUrl = data.Substring(1, data.Length - 2);
+                string generatedUrl = data.Substring(1, data.Length - 2);
                 if (isUpdate)
                 {
 
-                    downloadCoroutine = Download(categoryIndex, expIndex, genRedUrl, path, fileName, rename, isUpdate);
+                    downloadCoroutine = Download(categoryIndex, expIndex, generatedUrl, path, fileName, rename, isUpdate);
                     StartCoroutine(downloadCoroutine);
                 }
                 else
                 {
-                    downloadCoroutine = Download(categoryIndex, expIndex, genRedUrl, path, fileName, rename,false);
+                    downloadCoroutine = Download(categoryIndex, expIndex, generatedUrl, path, fileName, rename,false);
                     StartCoroutine(downloadCoroutine);
 
                 }
@@ -1340,16 +1340,16 @@ public class StructureData : MonoBehaviour
         }
 
     }
-    public void DisableButtonsOnDownload(bool isTrue)
+    public void DisableButtonsOnDownload(bool isInteractable)
     {
 
-        catagoryBtn.interactable = isTrue;
-        libBtn.interactable = isTrue;
+        catagoryBtn.interactable = isInteractable;
+        libBtn.interactable = isInteractable;
 
-        UIContainer._uIContainer.downloadInProgress.SetActive(!isTrue);
+        UIContainer._uIContainer.downloadInProgress.SetActive(!isInteractable);
         for (int i = 0; i < libListContent.childCount; i++)
         {
-            libListContent.GetChild(i).GetComponent<Button>().interactable = isTrue;
+            libListContent.GetChild(i).GetComponent<Button>().interactable = isInteractable;
         }
 
     }
@@ -1506,12 +1506,12 @@ public class StructureData : MonoBehaviour
     }
     public void onClickLogoutYesButton()
     {
-        string fetchLogout = "{\"userId\":" + new JsonData(userId).ToJson() + "}";
-        Debug.Log("Request => " + fetchLogout);
+        string requestData = "{\"userId\":" + new JsonData(userId).ToJson() + "}";
+        Debug.Log("Request => " + requestData);
 
         if (CheckInternet.isInternetAvailable() && PlayerPrefsKeys.isLoggedIn)
         {
-            StartCoroutine(WebServices.instance.POSTRequestData(ApiUrl._apiUrl.unityhubLogout, fetchLogout, (string data, bool errorBool, string errorMsg) =>
+            StartCoroutine(WebServices.instance.POSTRequestData(ApiUrl._apiUrl.unityhubLogout, requestData, (string data, bool errorBool, string errorMsg) =>
             {
                 if (errorBool)
                 {
@@ -1645,44 +1645,44 @@ public class StructureData : MonoBehaviour
             }
         }
     }
-    private void EnableDisbleAllCategoryMenuData(bool isHide)
+    private void EnableDisbleAllCategoryMenuData(bool isEnabled)
     {
         //catagory
 
-        int lastSiblingIndex = categoryScrollview.transform.GetChild(0).GetChild(0).childCount;
+        int menuCount = categoryScrollview.transform.GetChild(0).GetChild(0).childCount;
 
-        for (int k = 0; k < lastSiblingIndex; k++)
+        for (int k = 0; k < menuCount; k++)
         {
-            categoryScrollview.transform.GetChild(0).GetChild(0).GetChild(k).GetComponent<HideMenuData>().enabled = isHide;
+            categoryScrollview.transform.GetChild(0).GetChild(0).GetChild(k).GetComponent<HideMenuData>().enabled = isEnabled;
         }
         for (int i = 0; i < categoryContent.childCount; i++)
         {
 
-            categoryContent.GetChild(i).GetComponent<HideScrollViewData>().enabled = isHide;
+            categoryContent.GetChild(i).GetComponent<HideScrollViewData>().enabled = isEnabled;
 
             for (int j = 0; j < categoryContent.GetChild(i).GetChild(0).GetChild(0).childCount; j++)
             {
-                categoryContent.GetChild(i).GetChild(0).GetChild(0).GetChild(j).GetComponent<HidePracticalData>().enabled = isHide;
+                categoryContent.GetChild(i).GetChild(0).GetChild(0).GetChild(j).GetComponent<HidePracticalData>().enabled = isEnabled;
             }
         }
     }
-    private void EnableDisbleAllLibraryMenuData(bool isHide)
+    private void EnableDisbleAllLibraryMenuData(bool isEnabled)
     {
         //library
 
-        int lastSiblingIndex = libScrollView.transform.GetChild(0).GetChild(0).childCount;
+        int menuCount = libScrollView.transform.GetChild(0).GetChild(0).childCount;
 
-        for (int k = 0; k < lastSiblingIndex; k++)
+        for (int k = 0; k < menuCount; k++)
         {
-            libScrollView.transform.GetChild(0).GetChild(0).GetChild(k).GetComponent<HideMenuData>().enabled = isHide;
+            libScrollView.transform.GetChild(0).GetChild(0).GetChild(k).GetComponent<HideMenuData>().enabled = isEnabled;
         }
         for (int i = 0; i < libraryContent.childCount; i++)
         {
-            libraryContent.GetChild(i).GetComponent<HideScrollViewData>().enabled = isHide;
+            libraryContent.GetChild(i).GetComponent<HideScrollViewData>().enabled = isEnabled;
 
             for (int j = 0; j < libraryContent.GetChild(i).GetChild(0).GetChild(0).childCount; j++)
             {
-                libraryContent.GetChild(i).GetChild(0).GetChild(0).GetChild(j).GetComponent<HidePracticalData>().enabled = isHide;
+                libraryContent.GetChild(i).GetChild(0).GetChild(0).GetChild(j).GetComponent<HidePracticalData>().enabled = isEnabled;
             }
         }
 

@@ -35,7 +35,6 @@ public class CheckForUninstall : MonoBehaviour
         string defaultPath = Path.Combine(sysDrive, "Program Files");
         string x86Path = Path.Combine(sysDrive, "Program Files (x86)");
         string subDirectory = Path.Combine(companyName, exeFileName.Remove(exeFileName.IndexOf(".")));
-        string exeFileNameWithExtension = exeFileName;
 
         string defaultDir = Path.Combine(defaultPath, subDirectory);
         string x86Dir = Path.Combine(x86Path, subDirectory);
@@ -43,13 +42,13 @@ public class CheckForUninstall : MonoBehaviour
         //Check if app is installed in the default path
         if (Directory.Exists(defaultDir))
         {
-            return Path.Combine(defaultDir, exeFileNameWithExtension);
+            return Path.Combine(defaultDir, exeFileName);
         }
 
         //Check if app is installed in the x86 path
         else if (Directory.Exists(x86Dir))
         {
-            return Path.Combine(x86Dir, exeFileNameWithExtension);
+            return Path.Combine(x86Dir, exeFileName);
         }
 
         //App is not installed

@@ -37,21 +37,21 @@ public class RunExeDemo : MonoBehaviour
         {
             GameObject g=  Instantiate(contentData, contentDataParent.transform);
 
-            int i = j;
+            int dataIndex = j;
             for(int k =0; k<_data[j]._rawData.Count;k++)
             {
 
                 contentDataParent.transform.GetChild(j).GetChild(0).GetChild(0).GetComponent<TMP_Text>().text = _data[j]._rawData[k].exeName;
-                int m = k;
+                int rawDataIndex = k;
 
-                UnityEngine.Debug.Log("III : "+j+"KKKK : "+m );
+                UnityEngine.Debug.Log("III : "+j+"KKKK : "+rawDataIndex );
                 // The row names its last item, and its buttons act on that item alone.
                 g.transform.GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
                 g.transform.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
                 g.transform.GetChild(3).GetComponent<Button>().onClick.RemoveAllListeners();
-                g.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => OnClickDownloadExe(i, _data[i]._rawData[m].downloadPath));
-                g.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => OnClickInstallExe(g,i,m));
-                g.transform.GetChild(3).GetComponent<Button>().onClick.AddListener(() => OnClickRunExe(m, _data[i]._rawData[m].companyName, _data[i]._rawData[m].exeName));
+                g.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => OnClickDownloadExe(dataIndex, _data[dataIndex]._rawData[rawDataIndex].downloadPath));
+                g.transform.GetChild(2).GetComponent<Button>().onClick.AddListener(() => OnClickInstallExe(g,dataIndex,rawDataIndex));
+                g.transform.GetChild(3).GetComponent<Button>().onClick.AddListener(() => OnClickRunExe(rawDataIndex, _data[dataIndex]._rawData[rawDataIndex].companyName, _data[dataIndex]._rawData[rawDataIndex].exeName));
             }
             g.transform.GetChild(3).GetComponent<Button>().interactable = false;
         }
@@ -160,16 +160,15 @@ public class RunExeDemo : MonoBehaviour
        string programFileX86 = Path.Combine(primaryDrive, "Program Files (x86)");
 
           string subCompanyName = Path.Combine(companyName, exeFileName.Remove(exeFileName.IndexOf(".")));
-          string file = exeFileName;
 
           string path = Path.Combine(programFile, subCompanyName);
           string pathX86 = Path.Combine(programFileX86, subCompanyName);
         
             if (Directory.Exists(path)){
-                return Path.Combine(path, file);
+                return Path.Combine(path, exeFileName);
             }
             else{
-                return Path.Combine(pathX86, file);
+                return Path.Combine(pathX86, exeFileName);
             }
     }
 

@@ -21,7 +21,7 @@ public class HideScrollViewData : MonoBehaviour
         child.raycastTarget = true;
 
         _scrollView.verticalScrollbar = _scrollBar;
-        _scrollBar.gameObject.gameObject.SetActive(true);
+        _scrollBar.gameObject.SetActive(true);
     }
     void OnDisable()
     {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's scene loading: Unity would load these scenes and prefabs from files
-// that are not written here, so they are built in code, as shared/scenes.md reads them off the scripts:
+// that are not written here, so they are built in code, as the scripts read them:
 // the same objects, child order, components, inspector values and inspector-wired calls.
 using System;
 using System.Collections.Generic;

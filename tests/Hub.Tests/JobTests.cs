@@ -1,4 +1,4 @@
-// One short test for each job of shared/jobs.md that runs on this machine, through the scripts of src/
+// One short test for each thing the hub does that runs on this machine, through the scripts of src/
 // in the scenes that stubs/Player builds, driven with the Player's commands.
 using System;
 using System.Collections;
@@ -14,7 +14,7 @@ using Xunit;
 public class JobTests : HubTest
 {
     [Fact]
-    public void Job01_SplashShowsTheMacAddressThenTheMainScreen()
+    public void SplashShowsTheMacAddressThenTheMainScreen()
     {
         GoOnline();
         Start();
@@ -27,7 +27,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job02_CatalogueListsSubjectsAndTheirModels()
+    public void CatalogueListsSubjectsAndTheirModels()
     {
         GoOnline();
         Start();
@@ -50,7 +50,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job03_LoginWithTermsToAccept()
+    public void LoginWithTermsToAccept()
     {
         StartAndLogIn("ben@example.com", "ben-pass");
         string screen = Show();
@@ -66,7 +66,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job04_StoredLoginLogsInAtTheNextStart()
+    public void StoredLoginLogsInAtTheNextStart()
     {
         StartAndLogIn("anna@example.com", "anna-pass");
         GoOffline();
@@ -78,7 +78,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job05_LibraryShowsSubscribedSubjectsAndTheUpdateDot()
+    public void LibraryShowsSubscribedSubjectsAndTheUpdateDot()
     {
         StartAndLogIn("anna@example.com", "anna-pass");
         Run("click Library");
@@ -91,7 +91,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job07_TabAndShiftTabMoveThroughTheForm()
+    public void TabAndShiftTabMoveThroughTheForm()
     {
         GoOnline();
         Start();
@@ -108,7 +108,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job08_LogoutClearsTheSession()
+    public void LogoutClearsTheSession()
     {
         StartAndLogIn("anna@example.com", "anna-pass");
         Run("click Logout");
@@ -125,7 +125,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job09_CloseAsksFirst()
+    public void CloseAsksFirst()
     {
         GoOnline();
         Start();
@@ -139,7 +139,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job10_EyeButtonShowsAndHidesThePassword()
+    public void EyeButtonShowsAndHidesThePassword()
     {
         GoOnline();
         Start();
@@ -152,7 +152,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job11_HoverTintsACategoryEntry()
+    public void HoverTintsACategoryEntry()
     {
         GoOnline();
         Start();
@@ -163,7 +163,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job12_NoCatalogueOfflineSaysSoAndTheMessageHides()
+    public void NoCatalogueOfflineSaysSoAndTheMessageHides()
     {
         Start();
         Run("wait 1");
@@ -175,7 +175,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job13_EveryLogLineGoesToTheLogFile()
+    public void EveryLogLineGoesToTheLogFile()
     {
         Start();
         Run("wait 0.1");
@@ -186,7 +186,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job14_ScreenIsFullHdMatchingHeight()
+    public void ScreenIsFullHdMatchingHeight()
     {
         Start();
         Run("wait 0.1");
@@ -194,7 +194,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job15_HubDataHandsTheLoginToALaunchedApp()
+    public void HubDataHandsTheLoginToALaunchedApp()
     {
         StartAndLogIn("anna@example.com", "anna-pass");
         Assert.Equal(Convert.ToBase64String(Encoding.ASCII.GetBytes("anna@example.com,anna-pass")), File.ReadAllText(HubData));
@@ -206,7 +206,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job17_ExeDemoListsOneEntryPerDataItem()
+    public void ExeDemoListsOneEntryPerDataItem()
     {
         Start("exe-demo");
         Run("wait 0.1");
@@ -217,7 +217,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job18_DavinciLoadsPicturesWithPlaceholders()
+    public void DavinciLoadsPicturesWithPlaceholders()
     {
         GoOnline();
         Start("davinci");
@@ -228,7 +228,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job19_WebServicesCallsDoWhatTheyNameAgainstTheServer()
+    public void WebServicesCallsDoWhatTheyNameAgainstTheServer()
     {
         GoOnline();
         Start();
@@ -265,7 +265,7 @@ public class JobTests : HubTest
     }
 
     [Fact]
-    public void Job19_DataStorageFilesAndTheConnectionCheck()
+    public void DataStorageFilesAndTheConnectionCheck()
     {
         GoOnline();
         Start();

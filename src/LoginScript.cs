@@ -215,7 +215,7 @@ public class LoginScript : MonoBehaviour
                         }));
                     }
 
-                    StartCoroutine(WebServices.instance.GETRequestData(ApiUrl._apiUrl.usersubscribedVr + email + "/" + StructureData.GetMacAddress(), (string appStatus, bool vrError, string vrErrorMsg) =>
+                    StartCoroutine(WebServices.instance.GETRequestData(ApiUrl._apiUrl.usersubscribedVr + email + "/" + StructureData.GetMacAddress(), (string subscribedVrResponse, bool vrError, string vrErrorMsg) =>
                     {
                         if (vrError)
                         {
@@ -227,13 +227,13 @@ public class LoginScript : MonoBehaviour
                         errorMsg.gameObject.SetActive(true);
                         errorMsg.text = "Login Successful";
 
-                        Debug.Log("Response for Subscribed VR = " + appStatus);
+                        Debug.Log("Response for Subscribed VR = " + subscribedVrResponse);
 
-                        DataStorage._dataStorage.writeJsonData(PlayerPrefsKeys.mySubscribedVRFile, appStatus);
+                        DataStorage._dataStorage.writeJsonData(PlayerPrefsKeys.mySubscribedVRFile, subscribedVrResponse);
 
                         PlayerPrefs.SetString(PlayerPrefsKeys.isLoggedin, "true");
 
-                        JsonData mysubscribedVrData = JsonMapper.ToObject(appStatus);
+                        JsonData mysubscribedVrData = JsonMapper.ToObject(subscribedVrResponse);
 
                         SetMyVRData(mysubscribedVrData, email, password);
                     }));

@@ -1615,16 +1615,16 @@ public class StructureData : MonoBehaviour
     public void GetOfflineData()
     {
 
-        string tempData = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.loginDataFile);
-        Debug.Log("LoginData : " + tempData);
+        string loginData = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.loginDataFile);
+        Debug.Log("LoginData : " + loginData);
         if (PlayerPrefs.HasKey(PlayerPrefsKeys.isLoggedin))
         {
 
             Debug.Log("GetOfflineData if");
 
-            if (tempData != string.Empty)
+            if (loginData != string.Empty)
             {
-                JsonData dataJson = JsonMapper.ToObject(tempData);
+                JsonData dataJson = JsonMapper.ToObject(loginData);
                 SetLoginData(dataJson);
 
                 string subscribedVrDataStr = DataStorage._dataStorage.readJsonData(PlayerPrefsKeys.mySubscribedVRFile);
